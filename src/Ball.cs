@@ -192,8 +192,8 @@ public class Ball : MonoBehaviour
                 renderer.material = mtrBall[2];
                 break;
             case Type.Heart:
-                // Integer Random.Range excludes the maximum, giving ballColors[0..6].
-                renderer.material.color = Global.ballColors[Random.Range(0, 7)];
+                // Integer Random.Range excludes the maximum, giving any of ballColors.
+                renderer.material.color = Global.ballColors[Random.Range(0, Global.ballColors.Length)];
                 break;
             case Type.Color:
                 renderer.material = mtrBall[3];

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -5,6 +6,7 @@ using UnityEngine.SceneManagement;
 using GameAnalyticsSDK;
 using com.adjust.sdk;
 using Facebook.Unity;
+using Unity.Notifications.iOS;
 
 public class GameManager : MonoBehaviour
 {
@@ -505,5 +507,37 @@ public class GameManager : MonoBehaviour
 
     public void PlayHaptic(GameManager.HapticType type = GameManager.HapticType.Select)
     {
+        if (this.haptic) Handheld.Vibrate();
+    }
+
+    // NOTIFICATION
+
+    /// <summary>
+    /// Asks leave to notify, keeps the answer in prefs and, when allowed, replaces any pending
+    /// reminder with one due notificationTime days later.
+    /// </summary>
+    IEnumerator NotificationAutRequest()
+    {
+        AuthorizationRequest req = new AuthorizationRequest(AuthorizationOption.Alert | AuthorizationOption.Badge | AuthorizationOption.Sound, false);
+        while (!req.IsFinished)
+        {
+            yield return null;
+        }
+
+        PlayerPrefs.SetInt(Global.PREF_NOTIFICATION, req.Granted ? 1 : 0);
+        PlayerPrefs.Save();
+
+        if (req.Granted)
+        {
+            iOSNotificationCenter.RemoveAllScheduledNotifications();
+            iOSNotificationCenter.ScheduleNotification(new iOSNotification()
+            {
+                Body = Global.notificationMsg[Random.Range(0, Global.notificationMsg.Length)],
+                Trigger = new iOSNotificationTimeIntervalTrigger()
+                {
+                    TimeInterval = new System.TimeSpan(Global.notificationTime, 0, 0, 0)
+                }
+            });
+        }
     }
 }
