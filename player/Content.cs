@@ -20,7 +20,7 @@ public static class Content
     {
         Host.RegisterScene("Loader", Loader);
         Host.RegisterScene("Main", MainScene);
-        foreach (int n in Enumerable.Range(0, 50 * 3).Select(i => Global.stages[i / 3, i % 3]).Concat(Enumerable.Range(80, 18)).Append(55).Distinct())
+        foreach (int n in Enumerable.Range(0, 50 * 3).Where(i => (i / 3 + 1) % 5 != 0).Select(i => Global.stages[i / 3, i % 3]).Concat(Enumerable.Range(80, 8)).Concat(Enumerable.Range(90, 8)).Append(55).Distinct())
         {
             int id = n;
             Host.RegisterResource("Stages/" + id, () => Stage(Goal(id), (Ball.Type)(id % 10), false));
@@ -29,14 +29,14 @@ public static class Content
         Host.RegisterResource("Stages/emoji", () => Stage(Goal(1), Ball.Type.Emoji, false));
     }
 
-    /// <summary>The largest gate goal among the levels that place stage n, as Door and GameManager count it.</summary>
+    /// <summary>The largest gate goal among the normal levels that place stage n, as Door and GameManager count it.</summary>
     static int Goal(int n)
     {
         int goal = 0;
         for (int level = 1; level <= 60; level++)
             for (int slot = 0; slot < 3; slot++)
             {
-                int id = level <= 50 ? Global.stages[level - 1, slot] : slot == 2 ? 55 : slot == 0 ? (n >= 80 && n < 88 ? n : -1) : (n >= 90 && n < 98 ? n : -1);
+                int id = level % 5 == 0 ? -1 : level <= 50 ? Global.stages[level - 1, slot] : slot == 2 ? 55 : slot == 0 ? (n >= 80 && n < 88 ? n : -1) : (n >= 90 && n < 98 ? n : -1);
                 if (id == n) goal = Math.Max(goal, Math.Min(Global.startGoal + level / 10 * Global.goalIncrease, Global.maxGoal) + slot * 10);
             }
         return goal;

@@ -92,6 +92,7 @@ public static class Shell
         {
             if (!g.activeSelf) return;
             text.Append(new string(' ', depth * 2)).Append(g.name);
+            if (g.GetComponent<Image>()?.sprite is Sprite sprite) text.Append(" (").Append(sprite.name).Append(')');
             if (g.GetComponent<TMP_Text>() is TMP_Text label) text.Append(" \"").Append(label.text.Replace("\n", " ")).Append('"');
             if (g.GetComponent<Button>() != null) text.Append(g.GetComponent<Image>()?.color.a < 0.75f ? " [button] [dim]" : " [button]");
             text.AppendLine();
