@@ -84,7 +84,7 @@ public static class Shell
     public static T Find<T>(string name) where T : Component =>
         Objects().Where(g => g.name == name).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
 
-    /// <summary>The UI tree, the labels in the world and the picker's position.</summary>
+    /// <summary>The UI and banner trees, the labels in the world and the picker's position.</summary>
     public static string Screen()
     {
         var text = new StringBuilder();
@@ -98,7 +98,7 @@ public static class Shell
             text.AppendLine();
             foreach (Transform child in g.transform) Tree(child.gameObject, depth + 1);
         }
-        foreach (GameObject root in Host.Roots().Where(r => r.name == "UI")) Tree(root, 0);
+        foreach (GameObject root in Host.Roots().Where(r => r.name == "UI" || r.name == "Banner")) Tree(root, 0);
         foreach (TextMeshPro label in Objects().Select(g => g.GetComponent<TextMeshPro>()).Where(l => l != null))
             text.AppendLine(label.transform.parent.name + " at " + label.transform.position.z.ToString("F1", CultureInfo.InvariantCulture) + ": " + label.text);
         if (Find<Picker>("Picker") is Picker picker) text.AppendLine("Picker " + picker.transform.position);

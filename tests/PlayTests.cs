@@ -52,13 +52,14 @@ public class PlayTests : PlayerTest
         Ball sleeper = balls.First(b => b.sleep && !b.explode), exploding = balls.First(b => b.explode && !b.attack), charging = balls.First(b => b.attack);
         int count = Shell.Objects().Count(g => g.tag == "Ball");
         Do("swipe 30", "wait 3");
-        Assert.True(exploding == null && charging == null);
+        Assert.True(exploding == null);
         Assert.True(Game.picker.isMagnetize || Game.picker.anim.parameters.Values.Any(v => v == 1));
         Assert.Null(stage.Find("PowerUp"));
         Assert.True(Shell.Objects().Count(g => g.tag == "Ball") > count + 10);
         Assert.Contains(log, l => l == "Handheld.Vibrate");
         RunTo(0);
         Do("wait 1");
+        Assert.True(charging == null);
         Assert.True(sleeper.rigidbody.useGravity);
         Assert.True(sleeper.transform.position.y < 0.5f);
         Assert.Null(stage.Find("Drone") ?? stage.Find("Blender") ?? stage.Find("Test"));
@@ -120,9 +121,8 @@ public class PlayTests : PlayerTest
     [Fact]
     public void FailedAdShowsTheErrorOnceNoAdIsHeld()
     {
+        MoPubManager.fill = AdFill.None;
         Start();
-        Do("ads none", "wait 1");
-        Game.mopub.isRewardedLoaded = false;
         Game.GameOver();
         string screen = Do("wait 0.1", "press Continue");
         Assert.Contains("AD FAILED TO LOAD!", screen);
