@@ -32,13 +32,12 @@ public static class Content
     /// <summary>The largest gate goal among the normal levels that place stage n, as Door and GameManager count it.</summary>
     static int Goal(int n)
     {
-        int goal = 0;
-        for (int level = 1; level <= 60; level++)
+        // Past level 50 the goal is at its cap and stages 80..87, 90..97 and 55 fill slots 0, 1 and 2.
+        int goal = n >= 90 ? Global.maxGoal + 10 : n >= 80 ? Global.maxGoal : n == 55 ? Global.maxGoal + 20 : 0;
+        for (int level = 1; level <= 50; level++)
             for (int slot = 0; slot < 3; slot++)
-            {
-                int id = level % 5 == 0 ? -1 : level <= 50 ? Global.stages[level - 1, slot] : slot == 2 ? 55 : slot == 0 ? (n >= 80 && n < 88 ? n : -1) : (n >= 90 && n < 98 ? n : -1);
-                if (id == n) goal = Math.Max(goal, Math.Min(Global.startGoal + level / 10 * Global.goalIncrease, Global.maxGoal) + slot * 10);
-            }
+                if (level % 5 != 0 && Global.stages[level - 1, slot] == n)
+                    goal = Math.Max(goal, Math.Min(Global.startGoal + level / 10 * Global.goalIncrease, Global.maxGoal) + slot * 10);
         return goal;
     }
 
