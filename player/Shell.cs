@@ -40,10 +40,10 @@ public static class Shell
         {
             case null: break;
             case "quit": return false;
-            case "wait": Host.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
-            case "swipe": Swipe(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
-            case "press": Press(words[1], words.Length > 2 ? int.Parse(words[2]) : 1); break;
-            case "ads": MoPubManager.fill = Enum.Parse<AdFill>(words[1], true); break;
+            case "wait" when words.Length > 1 && float.TryParse(words[1], CultureInfo.InvariantCulture, out float seconds): Host.Run(seconds); break;
+            case "swipe" when words.Length > 1 && float.TryParse(words[1], CultureInfo.InvariantCulture, out float dx): Swipe(dx); break;
+            case "press" when words.Length > 1 && int.TryParse(words.Length > 2 ? words[2] : "1", out int n): Press(words[1], n); break;
+            case "ads" when words.Length > 1 && Enum.TryParse(words[1], true, out AdFill fill) && fill.ToString().Equals(words[1], StringComparison.OrdinalIgnoreCase): MoPubManager.fill = fill; break;
             default: Console.WriteLine(help); break;
         }
         return true;
