@@ -56,8 +56,6 @@ public class Ball : MonoBehaviour
         
         if (sleep)
             Sleep();
-        if(attack && !sleep)
-            Attack();
     }
 
     private void Update()

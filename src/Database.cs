@@ -74,9 +74,9 @@ public class Database
             BinaryFormatter bf = new BinaryFormatter();
             // The binder limits which types the file may contain.
             bf.Binder = new SaveBinder();
-            FileStream file = File.Open(Application.persistentDataPath + "/game.save", FileMode.Open);
-            // A corrupt file or an unlisted type throws out of Load; there is no fallback to
-            // Create.
+            using FileStream file = File.Open(Application.persistentDataPath + "/game.save", FileMode.Open);
+            // A corrupt file or an unlisted type throws out of Load, closing the file; there is no
+            // fallback to Create.
             Hashtable data = (Hashtable)bf.Deserialize(file);
             file.Close();
 

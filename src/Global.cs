@@ -133,8 +133,7 @@ public static class Global
     };
 
     /// <summary>
-    /// Shoulder colour per level; kept at 25 entries because Level.Build indexes it with
-    /// roadColors.Length for the next road, so a shorter array would throw.
+    /// Shoulder colour per level, taken as (level - 1) % 25 like the road.
     /// </summary>
     public static readonly Color[] shoulderColors = new Color[]
     {
@@ -198,8 +197,7 @@ public static class Global
     };
 
     /// <summary>
-    /// Must stay at least as long as Level.txtOcean is assumed to be, since its length also picks
-    /// the ocean texture.
+    /// Ocean tint per colour world; Level.txtOcean picks the texture by its own length.
     /// </summary>
     public static readonly Color[] oceanColors = new Color[]
     {

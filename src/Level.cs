@@ -36,7 +36,7 @@ public class Level : MonoBehaviour
         {
             mtrCity.color = Global.cityColors[Mathf.FloorToInt(game.level / Global.colorWorld) % Global.cityColors.Length];
             rndPolyWater.material.color = Global.oceanColors[Mathf.FloorToInt(game.level / Global.colorWorld) % Global.oceanColors.Length];
-            mtrOcean.SetTexture("_MainTex", txtOcean[Mathf.FloorToInt(game.level / Global.colorWorld) % Global.oceanColors.Length]);
+            mtrOcean.SetTexture("_MainTex", txtOcean[Mathf.FloorToInt(game.level / Global.colorWorld) % txtOcean.Length]);
         }
 
         // Uses level rather than level - 1 so the next road and tunnel preview the following
@@ -45,7 +45,7 @@ public class Level : MonoBehaviour
         rndNextRoad.material.color = color;
         rndTunnel.material.color = color;
 
-        color = Global.shoulderColors[(game.level) % Global.roadColors.Length];
+        color = Global.shoulderColors[(game.level) % Global.shoulderColors.Length];
         rndNextShoulder1.material.color = color;
         rndNextShoulder2.material.color = color;
 
@@ -108,8 +108,8 @@ public class Level : MonoBehaviour
     {
         int id = game.level - 1;
         GameObject goBonus = null;
-        // Level 51 gives id 50, which is outside the 50-row table.
-        if (id <= 50) goBonus = Resources.Load<GameObject>("Bonus/" + Global.stages[id, 0]);
+        // Levels 1 to 50 read the 50-row table; later ones pick a random bonus stage.
+        if (id < 50) goBonus = Resources.Load<GameObject>("Bonus/" + Global.stages[id, 0]);
         else goBonus = Resources.Load<GameObject>("Bonus/" + Random.Range(1, 11));
 
         if (goBonus != null)

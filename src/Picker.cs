@@ -170,8 +170,9 @@ public class Picker : MonoBehaviour {
 			anim.ResetTrigger("Blade2x");
 			anim.ResetTrigger("Arm");
 			anim.ResetTrigger("Scale2x");
+			anim.ResetTrigger("SizeUp0");
 			anim.ResetTrigger("SizeUp1");
-			anim.ResetTrigger("SizeUp1");
+			anim.ResetTrigger("SizeUp2");
 			anim.ResetTrigger("Magnet");
 
 			anim.SetTrigger("Reset");

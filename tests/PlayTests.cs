@@ -64,6 +64,13 @@ public class PlayTests : PlayerTest
         Assert.True(sleeper.transform.position.y < 0.5f);
         Assert.Null(stage.Find("Drone") ?? stage.Find("Blender") ?? stage.Find("Test"));
         Assert.True(Shows("Shattered(Clone)"));
+
+        Ball prefab = Game.preBall.GetComponent<Ball>();
+        prefab.attack = true;
+        Ball awake = Object.Instantiate(Game.preBall).GetComponent<Ball>();
+        prefab.attack = false;
+        Host.Frame();
+        Assert.Equal(-7f / awake.rigidbody.mass, awake.rigidbody.velocity.z, 3);
         NoErrors();
     }
 
@@ -178,6 +185,11 @@ public class PlayTests : PlayerTest
         Assert.True(Shell.Find<UIBonus>("UI Bonus").sound.isPlaying);
         Do("wait 2.5");
         Assert.False(Shows("UI Bonus"));
+
+        Game.level = 51;
+        Level level = Object.Instantiate(Game.preBonus).GetComponent<Level>();
+        level.Build(Game);
+        Assert.Equal(1, level.trnBalls[0].childCount);
     }
 
     [Fact]
