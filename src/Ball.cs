@@ -269,7 +269,7 @@ public class Ball : MonoBehaviour
             else
             {
                 ball.SetBall(Type.Sphere);
-                go.GetComponent<Renderer>().material.color = Global.ballColors[Random.Range(0, 6)];
+                go.GetComponent<Renderer>().material.color = Global.ballColors[Random.Range(0, Global.ballColors.Length)];
             }
             // Mostly upward launch at 3.5 to 8.5, with a small sideways jitter.
             ball.rigidbody.velocity = new Vector3(Random.Range(-0.1f, 0.1f), Random.Range(3.5f, 8.5f),Random.Range(-0.1f, 0.1f));

@@ -26,11 +26,11 @@ public class Blender : MonoBehaviour
         if (flyMode == FlyMode.Random)
             flyMode = (FlyMode)Random.Range(0, 5);
 
-        // level / 5 is integer division, so the colour changes every five levels and wraps. For
-        // example, level 12 gives index 2.
-        Color col = Global.droneColors[Mathf.FloorToInt(GameManager.instance.level / 5) % Global.droneColors.Length];
+        // level / colorWorld is integer division, so the colour changes every colorWorld levels and
+        // wraps. For example, level 12 gives index 2.
+        Color col = Global.droneColors[Mathf.FloorToInt(GameManager.instance.level / Global.colorWorld) % Global.droneColors.Length];
         rndBody.material.color = col;
-        col = Global.propellerColors[Mathf.FloorToInt(GameManager.instance.level / 5) % Global.propellerColors.Length];
+        col = Global.propellerColors[Mathf.FloorToInt(GameManager.instance.level / Global.colorWorld) % Global.propellerColors.Length];
         rndPropeller.material.color = col;
     }
 

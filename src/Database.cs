@@ -20,32 +20,32 @@ public class Database
     {
         // Absent keys are written with defaults: haptic on, low-poly off. Booleans are stored as 1
         // or 0.
-        if (!PlayerPrefs.HasKey("haptic"))
+        if (!PlayerPrefs.HasKey(Global.PREF_HAPTIC))
         {
-            PlayerPrefs.SetInt("haptic", 1);
+            PlayerPrefs.SetInt(Global.PREF_HAPTIC, 1);
             PlayerPrefs.Save();
             game.haptic = true;
         }
         else
         {
-            game.haptic = (PlayerPrefs.GetInt("haptic") == 1) ? true : false;
+            game.haptic = (PlayerPrefs.GetInt(Global.PREF_HAPTIC) == 1) ? true : false;
         }
 
-        if (!PlayerPrefs.HasKey("lowpoly"))
+        if (!PlayerPrefs.HasKey(Global.PREF_LOWPOLY))
         {
-            PlayerPrefs.SetInt("lowpoly", 0);
+            PlayerPrefs.SetInt(Global.PREF_LOWPOLY, 0);
             PlayerPrefs.Save();
             game.lowpoly = false;
         }
         else
         {
-            game.lowpoly = (PlayerPrefs.GetInt("lowpoly") == 1) ? true : false;
+            game.lowpoly = (PlayerPrefs.GetInt(Global.PREF_LOWPOLY) == 1) ? true : false;
         }
     }
     public void SavePrefs()
     {
-        PlayerPrefs.SetInt("haptic", (game.haptic) ? 1 : 0);
-        PlayerPrefs.SetInt("lowpoly", (game.lowpoly) ? 1 : 0);
+        PlayerPrefs.SetInt(Global.PREF_HAPTIC, (game.haptic) ? 1 : 0);
+        PlayerPrefs.SetInt(Global.PREF_LOWPOLY, (game.lowpoly) ? 1 : 0);
         PlayerPrefs.Save();
     }
 
@@ -62,19 +62,19 @@ public class Database
 
         BinaryFormatter bf = new BinaryFormatter();
         // File.Create overwrites any previous save.
-        FileStream file = File.Create(Application.persistentDataPath + "/game.save");
+        FileStream file = File.Create(Application.persistentDataPath + "/" + Global.DB_FILE);
         bf.Serialize(file, data);
         file.Close();
     }
 
     public void Load()
     {
-        if (File.Exists(Application.persistentDataPath + "/game.save"))
+        if (File.Exists(Application.persistentDataPath + "/" + Global.DB_FILE))
         {
             BinaryFormatter bf = new BinaryFormatter();
             // The binder limits which types the file may contain.
             bf.Binder = new SaveBinder();
-            using FileStream file = File.Open(Application.persistentDataPath + "/game.save", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/" + Global.DB_FILE, FileMode.Open);
             // A corrupt file or an unlisted type throws out of Load, closing the file; there is no
             // fallback to Create.
             Hashtable data = (Hashtable)bf.Deserialize(file);

@@ -42,12 +42,12 @@ public class Drone : MonoBehaviour
             while (this.ballType == Ball.Type.Emoji && (!skins[2]));
         }
 
-        // Integer division changes the color every 5 levels: levels 0-4 use entry 0, 5-9 entry 1,
-        // wrapping around the array.
-        Color color = Global.droneColors[(Mathf.FloorToInt(GameManager.instance.level / 5)) % Global.droneColors.Length];
+        // Integer division changes the color every colorWorld levels: levels 0-4 use entry 0, 5-9
+        // entry 1, wrapping around the array.
+        Color color = Global.droneColors[(Mathf.FloorToInt(GameManager.instance.level / Global.colorWorld)) % Global.droneColors.Length];
         this.rndBody.material.color = color;
 
-        color = Global.propellerColors[Mathf.FloorToInt(GameManager.instance.level / 5) % Global.propellerColors.Length];
+        color = Global.propellerColors[Mathf.FloorToInt(GameManager.instance.level / Global.colorWorld) % Global.propellerColors.Length];
         this.rndPropeller.material.color = color;
     }
 

@@ -322,9 +322,9 @@ public class GameManager : MonoBehaviour
         if (this.currentLevel != null) this.oldLevel = this.currentLevel;
 
         GameObject level;
-        // Every 5th level is built as a bonus level; this is separate from Global.bonusLevel used
-        // for the bonus screen.
-        if (this.level % 5 == 0)
+        // Every bonusLevel-th level is built as a bonus level, the same levels that get the bonus
+        // screen.
+        if (this.level % Global.bonusLevel == 0)
         {
             level = (GameObject)Instantiate(this.preBonus, new Vector3(0, 0, this.zPos), Quaternion.identity, this.lyrLevel.transform);
         }
