@@ -111,7 +111,6 @@ public class Ball : MonoBehaviour
     public void SetBall(Type type, bool sleep = false, bool explode = false, bool attack = false, int emoji = 1)
     {
         this.emoji = emoji;
-        this.explode = explode;
 
         this.sleep = sleep;
         this.explode = explode;

@@ -96,7 +96,7 @@ public class Drone : MonoBehaviour
         // StopBall cancels it.
         if (this.ballCount <= this.totalBall)
         {
-            GameObject ball = (GameObject)Instantiate(this.preBall, this.transform.position, Quaternion.identity, this.transform.parent);
+            GameObject ball = Instantiate(this.preBall, this.transform.position, Quaternion.identity, this.transform.parent);
             Vector3 scale = ball.transform.localScale;
 
             if (this.ballSize == BallSize.Big)

@@ -326,11 +326,11 @@ public class GameManager : MonoBehaviour
         // screen.
         if (this.level % Global.bonusLevel == 0)
         {
-            level = (GameObject)Instantiate(this.preBonus, new Vector3(0, 0, this.zPos), Quaternion.identity, this.lyrLevel.transform);
+            level = Instantiate(this.preBonus, new Vector3(0, 0, this.zPos), Quaternion.identity, this.lyrLevel.transform);
         }
         else
         {
-            level = (GameObject)Instantiate(this.preLevel,  new Vector3(0, 0, this.zPos), Quaternion.identity, this.lyrLevel.transform);
+            level = Instantiate(this.preLevel,  new Vector3(0, 0, this.zPos), Quaternion.identity, this.lyrLevel.transform);
         }
 
         this.currentLevel = level.GetComponent<Level>();

@@ -89,17 +89,17 @@ public class Level : MonoBehaviour
         // have a child named "Road", which is hidden because the level supplies its own road.
         if (goBall1 != null)
         {
-            goBall1 = Instantiate(goBall1, trnBalls[0]) as GameObject;
+            goBall1 = Instantiate(goBall1, trnBalls[0]);
             goBall1.transform.Find("Road").gameObject.SetActive(false);
         }
         if (goBall2 != null)
         {
-            goBall2 = Instantiate(goBall2, trnBalls[1]) as GameObject;
+            goBall2 = Instantiate(goBall2, trnBalls[1]);
             goBall2.transform.Find("Road").gameObject.SetActive(false);
         }
         if (goBall3 != null)
         {
-            goBall3 = Instantiate(goBall3, trnBalls[2]) as GameObject;
+            goBall3 = Instantiate(goBall3, trnBalls[2]);
             goBall3.transform.Find("Road").gameObject.SetActive(false);
         }
     }
@@ -114,7 +114,7 @@ public class Level : MonoBehaviour
 
         if (goBonus != null)
         {
-            goBonus = Instantiate(goBonus, trnBalls[0]) as GameObject;
+            goBonus = Instantiate(goBonus, trnBalls[0]);
             goBonus.transform.Find("Road").gameObject.SetActive(false);
         }
     }
@@ -139,7 +139,7 @@ public class Level : MonoBehaviour
             {
                 Destroy(tempBall.gameObject);
             }
-            goBall = Instantiate(goBall, trnBalls[0]) as GameObject;
+            goBall = Instantiate(goBall, trnBalls[0]);
             goBall.transform.Find("Road").gameObject.SetActive(false);
         }
     }

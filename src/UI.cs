@@ -65,8 +65,8 @@ public class UI : MonoBehaviour
 
 	private void ShowGameUI(UIGame.Type type)
 	{
-		GameObject gameObject = this.Show(this.preGame);
-		gameObject.GetComponent<UIGame>().Show(type);
+		GameObject screen = this.Show(this.preGame);
+		screen.GetComponent<UIGame>().Show(type);
 	}
 
 	public GameObject ShowAd()
@@ -76,10 +76,10 @@ public class UI : MonoBehaviour
 
 	public void HideAd()
 	{
-		Transform transform = base.transform.Find(this.preAd.name);
-		if (transform != null)
+		Transform ad = base.transform.Find(this.preAd.name);
+		if (ad != null)
 		{
-			Object.Destroy(transform.gameObject);
+			Object.Destroy(ad.gameObject);
 		}
 	}
 
@@ -89,10 +89,10 @@ public class UI : MonoBehaviour
 	private GameObject Show(GameObject ui)
 	{
 		GameManager.instance.HideBanner();
-		Transform transform = base.transform.Find(ui.name);
-		if (transform != null)
+		Transform shown = base.transform.Find(ui.name);
+		if (shown != null)
 		{
-			return transform.gameObject;
+			return shown.gameObject;
 		}
 		// Bonus and ad overlays stack on the current screen; any other screen first destroys all
 		// children.
@@ -109,10 +109,9 @@ public class UI : MonoBehaviour
 	public void HideAll()
 	{
 		// Destroy is deferred, so removing children while iterating the transform is fine.
-		foreach (object current in base.transform)
+		foreach (Transform child in base.transform)
 		{
-			Transform transform = (Transform)current;
-			Object.Destroy(transform.gameObject);
+			Object.Destroy(child.gameObject);
 		}
 	}
 }

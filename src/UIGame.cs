@@ -104,13 +104,13 @@ public class UIGame : MonoBehaviour
 		if (this.level != GameManager.instance.level)
 		{
 			this.level = GameManager.instance.level;
-			this.lblLevel.text = string.Concat(this.level);
-			this.lblNextLevel.text = string.Concat(this.level + 1);
+			this.lblLevel.text = this.level.ToString();
+			this.lblNextLevel.text = (this.level + 1).ToString();
 		}
 		if (this.score != GameManager.instance.score)
 		{
 			this.score = GameManager.instance.score;
-			this.lblScore.text = string.Concat(this.score);
+			this.lblScore.text = this.score.ToString();
 		}
 		if (this.stage != GameManager.instance.stage)
 		{
@@ -123,14 +123,14 @@ public class UIGame : MonoBehaviour
 
 			// The first stage-1 pips turn orange and the rest, up to 3, white; stage 2 gives one
 			// orange and two white.
-			int num = 0;
-			for (; num < this.stage - 1; num++)
+			int pip = 0;
+			for (; pip < this.stage - 1; pip++)
 			{
-				this.imgStage[num].sprite = this.sprStageOrange;
+				this.imgStage[pip].sprite = this.sprStageOrange;
 			}
-			for (; num < 3; num++)
+			for (; pip < 3; pip++)
 			{
-				this.imgStage[num].sprite = this.sprStageWhite;
+				this.imgStage[pip].sprite = this.sprStageWhite;
 			}
 		}
 	}

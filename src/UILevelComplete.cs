@@ -32,16 +32,11 @@ public class UILevelComplete : MonoBehaviour
 		}
 		// Progress toward the next gift runs 1..unlockLevel; a remainder of 0 means the bar is
 		// full.
-		int num = (GameManager.instance.level - 1) % Global.unlockLevel;
-		num = ((num == 0) ? Global.unlockLevel : num);
-		this.rtBar.localScale = new Vector3((float)num / (float)Global.unlockLevel, 1f, 1f);
-		this.lblGiftLevel.text = string.Concat(new object[]
-		{
-			num,
-			" / ",
-			Global.unlockLevel
-		});
-		if (num == Global.unlockLevel)
+		int progress = (GameManager.instance.level - 1) % Global.unlockLevel;
+		progress = ((progress == 0) ? Global.unlockLevel : progress);
+		this.rtBar.localScale = new Vector3((float)progress / Global.unlockLevel, 1f, 1f);
+		this.lblGiftLevel.text = progress + " / " + Global.unlockLevel;
+		if (progress == Global.unlockLevel)
 		{
 			this.anim.SetTrigger("Gift");
 		}

@@ -91,7 +91,7 @@ public class UISkinItem : MonoBehaviour
 		}
 		else
 		{
-			this.lblCost.text = string.Concat(this.cost);
+			this.lblCost.text = this.cost.ToString();
 			this.goStar.SetActive(true);
 		}
 		if (GameManager.instance.skin == id)
@@ -103,7 +103,6 @@ public class UISkinItem : MonoBehaviour
 		{
 			this.goSelected.SetActive(false);
 		}
-		base.GetComponent<Button>();
 		if (!GameManager.instance.skins[id])
 		{
 			this.goLocked.SetActive(true);

@@ -16,16 +16,16 @@ public class UIStore : MonoBehaviour
 	private void Start()
 	{
 		this.score = GameManager.instance.score;
-		this.lblScore.text = string.Concat(this.score);
+		this.lblScore.text = this.score.ToString();
 		// Destroy is deferred, so stale items go at frame end while the nine new ones are built.
-		foreach (object obj in this.lyrSkins.transform)
+		foreach (Transform child in this.lyrSkins.transform)
 		{
-			UnityEngine.Object.Destroy(((Transform)obj).gameObject);
+			UnityEngine.Object.Destroy(child.gameObject);
 		}
 		for (int i = 0; i < 9; i++)
 		{
-			UISkinItem component = UnityEngine.Object.Instantiate<GameObject>(this.preSkin, this.lyrSkins.transform).GetComponent<UISkinItem>();
-			component.Build(i);
+			UISkinItem item = UnityEngine.Object.Instantiate<GameObject>(this.preSkin, this.lyrSkins.transform).GetComponent<UISkinItem>();
+			item.Build(i);
 		}
 	}
 
@@ -34,7 +34,7 @@ public class UIStore : MonoBehaviour
 		if (this.score != GameManager.instance.score)
 		{
 			this.score = GameManager.instance.score;
-			this.lblScore.text = string.Concat(this.score);
+			this.lblScore.text = this.score.ToString();
 		}
 	}
 

@@ -1,19 +1,21 @@
 using System;
 using Facebook.Unity;
 using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 public class UIUnlock : MonoBehaviour
 {
-	public TMPro.TextMeshProUGUI lblTitle;
+	public TextMeshProUGUI lblTitle;
 
-	public UnityEngine.UI.Image imgReward;
+	public Image imgReward;
 
-	public UnityEngine.GameObject goNoThanks;
+	public GameObject goNoThanks;
 
-	public UnityEngine.Sprite[] sprRewards;
+	public Sprite[] sprRewards;
 
-	public UnityEngine.Animator anim;
+	public Animator anim;
 
 	private MoPubAdaptor mopub;
 
@@ -28,21 +30,21 @@ public class UIUnlock : MonoBehaviour
 
 		// The first nine gift milestones give fixed rewards by index; after that, rewards cycle
 		// through the locked ones.
-		int num = (GameManager.instance.level - 1) / Global.unlockLevel;
-		if (num < 9)
+		int milestone = (GameManager.instance.level - 1) / Global.unlockLevel;
+		if (milestone < 9)
 		{
-			this.SetReward(num);
+			this.SetReward(milestone);
 		}
 		else
 		{
 			bool[] unlocked = GameManager.instance.unlocked;
-			int num2 = 0;
+			int steps = 0;
 			// Skips rewards already unlocked; it stops after 11 steps so a fully unlocked set
 			// cannot loop forever.
 			while (unlocked[GameManager.instance.unlockedPointer % this.maxReward])
 			{
 				GameManager.instance.unlockedPointer++;
-				if (++num2 > 10)
+				if (++steps > 10)
 				{
 					break;
 				}
